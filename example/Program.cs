@@ -19,7 +19,7 @@ public static class Program {
 		for (string line; (line = Console.ReadLine()) != null; ) {
 			try {
 				Run(line);
-			} catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException) {
+			} catch (Exception) {
 				Console.WriteLine(Usage);
 			}
 			Print();

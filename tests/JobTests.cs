@@ -144,7 +144,9 @@ public class JobTests : IDisposable {
 		Assert.Equal("Zoom Where?", Text);
 		Run("tap 600 100");
 		Assert.Equal(25f, Cam.fieldOfView);
-		Near(new Vector3(400, 240, 0), Cam.WorldToScreenPoint(hit.point) - Vector3.forward * Cam.WorldToScreenPoint(hit.point).z);
+		Vector3 centre = Cam.WorldToScreenPoint(hit.point);
+		Assert.Equal(400f, centre.x, 0);
+		Assert.Equal(240f, centre.y, 0);
 		Assert.Null(Find("Domino(Clone)"));
 		Run("tap Menu", "tap Cam");
 		Near(new Vector3(26.57f, 0, 0), Cam.transform.rotation.eulerAngles);
