@@ -11,7 +11,7 @@ public class Joystick : MonoBehaviour {
 		for(int i = 0; i < Input.touchCount; i++)
 		{
 			Vector2 p = Input.GetTouch(i).position;
-			if(r.Contains(p) && Input.GetTouch(i).phase < TouchPhase.Ended)
+			if(r.Contains(p) && Input.GetTouch(i).phase != TouchPhase.Ended)
 			{
 				position = new Vector2((p.x - r.center.x) * 2f / r.width, (p.y - r.center.y) * 2f / r.height);
 			}

@@ -47,17 +47,13 @@ namespace UnityEngine {
 	}
 
 	public class Collider : Behaviour {
-		internal virtual bool Hit(Ray ray, out float distance) {
-			distance = 0f;
-			return false;
-		}
 	}
 
 	// A box that keeps to the world's axes, centred on the object's position plus center.
 	public class BoxCollider : Collider {
 		public Vector3 center;
 		public Vector3 size = new Vector3(1, 1, 1);
-		internal override bool Hit(Ray ray, out float distance) {
+		internal bool Hit(Ray ray, out float distance) {
 			Vector3 c = transform.position + center;
 			float far = float.MaxValue;
 			distance = 0f;
@@ -70,7 +66,7 @@ namespace UnityEngine {
 		}
 	}
 
-	public enum RigidbodyConstraints { None = 0, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
+	public enum RigidbodyConstraints { None = 0, FreezePosition = 14, FreezeAll = 126 }
 
 	public enum ForceMode { Force, Impulse }
 

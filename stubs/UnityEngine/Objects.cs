@@ -75,9 +75,7 @@ namespace UnityEngine {
 		public GameObject gameObject;
 		public Transform transform => gameObject.transform;
 		public string tag => gameObject.tag;
-		public T GetComponent<T>() where T : Component => gameObject.GetComponent<T>();
 		public Camera camera => gameObject.camera;
-		public Collider collider => gameObject.collider;
 		public Rigidbody rigidbody => gameObject.rigidbody;
 		public GUITexture guiTexture => gameObject.guiTexture;
 		internal virtual Component Clone(GameObject owner) {

@@ -10,7 +10,7 @@ namespace UnityEngine {
 		public static bool Raycast(Ray ray, out RaycastHit hit) {
 			hit = new RaycastHit();
 			float nearest = float.MaxValue;
-			foreach (Collider c in Object.FindObjectsOfType(typeof(Collider)))
+			foreach (BoxCollider c in Object.FindObjectsOfType(typeof(BoxCollider)))
 				if (c.enabled && c.Hit(ray, out float d) && d < nearest) {
 					nearest = d;
 					hit.collider = c;
@@ -20,7 +20,7 @@ namespace UnityEngine {
 		}
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Stationary, Ended }
 
 	public enum KeyCode { None, Escape }
 
