@@ -158,26 +158,26 @@ public static class Program {
 			Frame(false, Touch(p, TouchPhase.Ended));
 			break;
 		case "drag":
-			Frame(false, Touch(new Vector2(F(1), F(2)), TouchPhase.Began));
-			for (int i = 1; i <= 10; i++)
-				Frame(false, Touch(new Vector2(F(1) + (F(3) - F(1)) * i / 10f, F(2) + (F(4) - F(2)) * i / 10f), TouchPhase.Moved));
-			Frame(false, Touch(new Vector2(F(3), F(4)), TouchPhase.Ended));
+			Vector3 from = new Vector2(F(1), F(2)), to = new Vector2(F(3), F(4));
+			Frame(false, Touch(from, TouchPhase.Began));
+			for (int i = 1; i <= 10; i++) Frame(false, Touch(from + (to - from) * (i / 10f), TouchPhase.Moved));
+			Frame(false, Touch(to, TouchPhase.Ended));
 			break;
 		case "hold":
 			p = new Vector2(F(1), F(2));
 			Frame(false, Touch(p, TouchPhase.Began));
-			for (int i = 1; i < Frames(3); i++) Frame(false, Touch(p, TouchPhase.Stationary));
+			for (int i = 1, n = Frames(3); i < n; i++) Frame(false, Touch(p, TouchPhase.Stationary));
 			Frame(false, Touch(p, TouchPhase.Ended));
 			break;
 		case "two":
-			for (int i = 0; i < Frames(1); i++)
+			for (int i = 0, n = Frames(1); i < n; i++)
 				Frame(false, Touch(new Vector2(380, 240), TouchPhase.Stationary), Touch(new Vector2(420, 240), TouchPhase.Stationary));
 			break;
 		case "back":
 			Frame(true);
 			break;
 		case "wait":
-			for (int i = 0; i < Frames(1); i++) Frame(false);
+			for (int i = 0, n = Frames(1); i < n; i++) Frame(false);
 			break;
 		default:
 			Console.WriteLine(Usage);
@@ -185,7 +185,7 @@ public static class Program {
 		}
 	}
 
-	static Touch Touch(Vector2 p, TouchPhase phase) => new Touch { position = p, phase = phase };
+	static Touch Touch(Vector3 p, TouchPhase phase) => new Touch { position = new Vector2(p.x, p.y), phase = phase };
 
 	// One frame: starts what was enabled or made before it, then FixedUpdate, the bodies' moves and
 	// Update; a script's exception is shown once and the frame goes on, as in the engine.
@@ -226,6 +226,9 @@ public static class Program {
 		return new Vector2(s.x, s.y);
 	}
 
+	// A button or stick shows by its sprite, else its stick square, else its box.
+	public static bool Shows(GameObject g) => g.renderer ? g.renderer.enabled : g.guiTexture ? g.guiTexture.enabled : g.collider && g.collider.enabled;
+
 	static string Alpha(string name) {
 		Renderer r = Find(name)?.renderer;
 		return r ? r.enabled ? r.material.color.a.ToString("F2", CultureInfo.InvariantCulture) : "off" : "gone";
@@ -235,8 +238,7 @@ public static class Program {
 	public static void Print() {
 		Camera cam = Shown;
 		Console.WriteLine("text: " + string.Join(" | ", ((TextMesh[])Object.FindObjectsOfType(typeof(TextMesh))).Select(t => t.text).Where(t => t != "")));
-		Console.WriteLine("shows: " + string.Join(" ", GameObject.scene.Where(g => g.transform.parent == cam.transform
-			&& (g.renderer ? g.renderer.enabled : g.collider && g.collider.enabled) || g.guiTexture && g.guiTexture.enabled).Select(g => g.name)));
+		Console.WriteLine("shows: " + string.Join(" ", GameObject.scene.Where(g => (g.transform.parent == cam.transform || g.guiTexture) && Shows(g)).Select(g => g.name)));
 		Console.WriteLine("faders: title " + Alpha("fader") + ", black " + Alpha("Fader"));
 		Console.WriteLine("camera: " + cam.gameObject.name + " at " + cam.transform.position + " turned " + cam.transform.rotation.eulerAngles + " fov " + cam.fieldOfView);
 		Console.WriteLine("stars: " + GameObject.FindGameObjectsWithTag("Star").Count(s => s.renderer.enabled) + " shown, " + PlayerPrefs.GetInt("Stars", 0) + " saved");

@@ -26,10 +26,7 @@ public class JobTests : IDisposable {
 	static Camera Cam => Find("Main Camera").camera;
 	static string Text => Find("which").GetComponent<TextMesh>().text;
 	static int StarsShown => GameObject.FindGameObjectsWithTag("Star").Count(s => s.renderer.enabled);
-	static bool Shown(string name) {
-		GameObject g = Find(name);
-		return g.renderer ? g.renderer.enabled : g.guiTexture ? g.guiTexture.enabled : g.collider.enabled;
-	}
+	static bool Shown(string name) => Program.Shows(Find(name));
 	static void Near(Vector3 expected, Vector3 actual) => Assert.True(Vector3.Distance(expected, actual) < 0.01f, expected + " but " + actual);
 	int Count(string line) => output.ToString().Split('\n').Count(l => l.TrimEnd() == line);
 
