@@ -31,6 +31,7 @@ public static class Program {
 	public static void Load() {
 		GameObject.scene.Clear();
 		started.Clear();
+		errors.Clear();
 		GameObject table = new GameObject("Table") { tag = "Table" };
 		table.transform.position = new Vector3(0, -0.5f, 0);
 		table.AddComponent<MeshRenderer>();
@@ -188,7 +189,7 @@ public static class Program {
 	static Touch Touch(Vector3 p, TouchPhase phase) => new Touch { position = new Vector2(p.x, p.y), phase = phase };
 
 	// One frame: starts what was enabled or made before it, then FixedUpdate, the bodies' moves and
-	// Update; a script's exception is shown once and the frame goes on, as in the engine.
+	// Update; a script's exception is shown once a load and the frame goes on, as in the engine.
 	static void Frame(bool back, params Touch[] touches) {
 		Input.touches = touches;
 		Input.mouseButtonDown = touches.Length > 0 && touches[0].phase == TouchPhase.Began;

@@ -30,8 +30,8 @@ public class mainControl : MonoBehaviour {
 		// Only the position is kept. Update compares the camera's distance to it every frame.
 		TV = GameObject.FindGameObjectWithTag("Tele").transform.position;
 		Stars = PlayerPrefs.GetInt("Stars", 0);
-		// Stars from PlayerPrefs is used as an index count into this array, so the saved value
-		// must not exceed the number of objects tagged "Star".
+		// Stars from PlayerPrefs counts the sprites to show. It can pass the number of objects
+		// tagged "Star", so the loops stop at the end of this array.
 		Starz = GameObject.FindGameObjectsWithTag("Star");
 		defaultColor = dColor.materials[0].color;
 		standing = Quaternion.identity;
@@ -54,7 +54,7 @@ public class mainControl : MonoBehaviour {
 		fadeMe.a = 1f;
 		if(Stars > 0)
 		{
-			for(int i = 0; i < Stars; i++)
+			for(int i = 0; i < Stars && i < Starz.Length; i++)
 			{
 				if(Starz[i].GetComponent<SpriteRenderer>().enabled == false)
 				{
@@ -125,12 +125,11 @@ public class mainControl : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Shows the first Stars star sprites. The same precondition applies as in Start: Stars must
-	/// not exceed Starz.Length.
+	/// Shows the first Stars star sprites, or all of them when Stars is more.
 	/// </summary>
 	void AddStars()
 	{
-		for(int i = 0; i < Stars; i++)
+		for(int i = 0; i < Stars && i < Starz.Length; i++)
 		{
 			if(Starz[i].GetComponent<SpriteRenderer>().enabled == false)
 			{
@@ -213,7 +212,7 @@ public class mainControl : MonoBehaviour {
 		if(pickZoom == true)
 		{
 			// Input.GetTouch(0) requires at least one touch this frame.
-			if(Input.GetTouch(0).phase == TouchPhase.Began)
+			if(Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began)
 			{
 				Ray ray = camera.ScreenPointToRay(Input.GetTouch(0).position);
 				RaycastHit hit;
@@ -235,7 +234,7 @@ public class mainControl : MonoBehaviour {
 		}
 		if(pushing == true)
 		{
-				if(Input.GetTouch(0).phase == TouchPhase.Began)
+				if(Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began)
 				{
 					Ray ray = camera.ScreenPointToRay(Input.GetTouch(0).position);
 					RaycastHit hit;
@@ -255,7 +254,7 @@ public class mainControl : MonoBehaviour {
 		}
 		if(editing != null)
 		{
-			if(Input.GetTouch(0).phase == TouchPhase.Began)
+			if(Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began)
 			{
 				Ray ray = camera.ScreenPointToRay(Input.GetTouch(0).position);
 				RaycastHit hit;

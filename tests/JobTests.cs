@@ -9,11 +9,12 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 public class JobTests : IDisposable {
-	readonly StringWriter output = new StringWriter();
+	readonly StringWriter output = new StringWriter(), errors = new StringWriter();
 
 	public JobTests() {
 		PlayerPrefs.path = Path.GetTempFileName();
 		Console.SetOut(output);
+		Console.SetError(errors);
 		Program.Load();
 	}
 
@@ -137,7 +138,7 @@ public class JobTests : IDisposable {
 	public void ZoomTurnsToTheTappedPointAndTheCameraButtonRestores() {
 		Play();
 		Physics.Raycast(Cam.ScreenPointToRay(new Vector3(600, 100, 0)), out RaycastHit hit);
-		Run("tap Zoom");
+		Run("tap Zoom", "wait 0.02");
 		Assert.Equal("Zoom Where?", Text);
 		Run("tap 600 100");
 		Assert.Equal(25f, Cam.fieldOfView);
@@ -148,6 +149,7 @@ public class JobTests : IDisposable {
 		Run("tap Menu", "tap Cam");
 		Near(new Vector3(26.57f, 0, 0), Cam.transform.rotation.eulerAngles);
 		Assert.Equal(60f, Cam.fieldOfView);
+		Assert.Equal("", errors.ToString());
 	}
 
 	[Fact]
@@ -179,12 +181,13 @@ public class JobTests : IDisposable {
 		Run("tap 400 240");
 		GameObject domino = Edit("400 240");
 		Assert.True(Shown("Can") && Shown("Bomb") && Shown("twoFingers"));
-		Run("drag 400 240 500 240");
+		Run("wait 0.02", "drag 400 240 500 240");
 		Assert.True(domino.transform.position.x > 1f);
 		Assert.Equal(domino.transform.position, domino.GetComponent<resetPos>().startPos);
 		Run("two 0.1");
 		Near(new Vector3(270, 25, 0), domino.transform.rotation.eulerAngles);
 		Assert.Equal(domino.transform.rotation, domino.GetComponent<resetPos>().startRot);
+		Assert.Equal("", errors.ToString());
 	}
 
 	[Fact]
@@ -220,13 +223,14 @@ public class JobTests : IDisposable {
 	[Fact]
 	public void LaunchFreesDominoesAndATapPushesOne() {
 		Play();
-		Run("tap 400 240", "tap Menu", "tap Launch");
+		Run("tap 400 240", "tap Menu", "tap Launch", "wait 0.02");
 		Rigidbody domino = Find("Domino(Clone)").rigidbody;
 		Assert.Equal(RigidbodyConstraints.None, domino.constraints);
 		Assert.Equal("Push Start", Text);
 		Run("tap 400 240");
 		Near(Cam.transform.forward, domino.velocity.normalized);
 		Assert.Equal("", Text);
+		Assert.Equal("", errors.ToString());
 	}
 
 	[Fact]
@@ -277,5 +281,14 @@ public class JobTests : IDisposable {
 		Assert.Equal(1, StarsShown);
 		Run("hold 100 10 1", "hold 100 190 1");
 		Assert.Equal(1, PlayerPrefs.GetInt("Stars", 0));
+		// A fourth star with three sprites: all three show, then and at the next start.
+		PlayerPrefs.SetInt("Stars", 3);
+		Run("tap Menu", "tap Clear");
+		Play();
+		Run("tap Menu", "tap Cam", "hold 100 190 2.6", "wait 2.1", "tap Menu", "tap Clear");
+		Play();
+		Assert.Equal(4, PlayerPrefs.GetInt("Stars", 0));
+		Assert.Equal(3, StarsShown);
+		Assert.Equal("", errors.ToString());
 	}
 }

@@ -62,7 +62,8 @@ namespace UnityEngine {
 				distance = MathF.Max(distance, MathF.Min(a, b));
 				far = MathF.Min(far, MathF.Max(a, b));
 			}
-			return distance <= far;
+			// As in the engine, a ray that starts inside the box does not hit it.
+			return distance > 0f && distance <= far;
 		}
 	}
 
