@@ -47,7 +47,6 @@ public class mainControl : MonoBehaviour {
 		// Saves the scene's starting domino color. The color cycle treats this value as its first
 		// and last step.
 		dColor.materials[0].color = defaultColor;
-		fadeMe = new Color();
 		fadeMe = Color.black;
 		// The fader starts fully opaque. FixedUpdate only fades it while the Fader renderer is
 		// enabled.
@@ -363,7 +362,7 @@ public class mainControl : MonoBehaviour {
 						// camera.
 						if(hit.collider.tag != "Menu" && hit.collider.tag != "Domino" && hit.collider.tag != "Set" && hit.collider != editing.collider)
 						{
-							editing.transform.position = new Vector3(hit.point.x, hit.point.y, hit.point.z);
+							editing.transform.position = hit.point;
 							// Storing the new spot in startPos makes Reset return the piece here
 							// instead of to its first placement.
 							editing.GetComponent<resetPos>().startPos = editing.transform.position;
@@ -396,7 +395,7 @@ public class mainControl : MonoBehaviour {
 							if(hit.collider.tag != "Solid" && hit.collider.tag != "Menu" && hit.collider.tag != "Zoom" && hit.collider.tag != "Table" && hit.collider.tag != "Pivot")
 							{
 								editing = hit.collider.gameObject;
-								which.text = editing.tag + "";
+								which.text = editing.tag;
 								twoFingers.enabled = true;
 								Can.enabled = true;
 								canBox.enabled = true;
@@ -411,7 +410,7 @@ public class mainControl : MonoBehaviour {
 						{
 							if(hit.collider.tag != "Menu" && hit.collider.tag != "Zoom")
 							{
-								currentItem = (GameObject) Instantiate(selected, new Vector3(hit.point.x, hit.point.y, hit.point.z), standing);
+								currentItem = (GameObject) Instantiate(selected, hit.point, standing);
 								if(currentItem.tag == "Domino")
 								{
 									// New dominoes copy the color currently shown on the swatch.
