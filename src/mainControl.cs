@@ -31,7 +31,7 @@ public class mainControl : MonoBehaviour {
 		TV = GameObject.FindGameObjectWithTag("Tele").transform.position;
 		Stars = PlayerPrefs.GetInt("Stars", 0);
 		// Stars from PlayerPrefs counts the sprites to show. It can pass the number of objects
-		// tagged "Star", so the loops stop at the end of this array.
+		// tagged "Star", so AddStars stops at the end of this array.
 		Starz = GameObject.FindGameObjectsWithTag("Star");
 		defaultColor = dColor.materials[0].color;
 		standing = Quaternion.identity;
@@ -51,16 +51,7 @@ public class mainControl : MonoBehaviour {
 		// The fader starts fully opaque. FixedUpdate only fades it while the Fader renderer is
 		// enabled.
 		fadeMe.a = 1f;
-		if(Stars > 0)
-		{
-			for(int i = 0; i < Stars && i < Starz.Length; i++)
-			{
-				if(Starz[i].GetComponent<SpriteRenderer>().enabled == false)
-				{
-					Starz[i].GetComponent<SpriteRenderer>().enabled = true;
-				}
-			}
-		}
+		AddStars();
 	}
 	
 	void FixedUpdate () {
